@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Text;
 using System.Xml;
 
 namespace test
@@ -120,6 +122,76 @@ namespace test
                 }
 
             }
+            xDoc.Save(XmlName);
+        }
+
+        /// <summary>
+        /// Returns the model stored in the log, or an empty string when there is none.
+        /// </summary>
+        public static String LoadLogModel(String XmlName)
+        {
+            return readXML(XmlName, "//model", "value");
+        }
+
+        /// <summary>
+        /// Writes the log as CSV: a header row, then the date and hours of each used day, day_1
+        /// first. Load and save errors reach the caller.
+        /// </summary>
+        public static void XMLtoCSV(String XmlName, String CsvName)
+        {
+            XmlDocument xDoc = new XmlDocument();
+            xDoc.Load(XmlName);
+            StringBuilder csv = new StringBuilder();
+            csv.AppendLine("date,time");
+            for (int i = 1; i <= 90; i++)
+            {
+                XmlNode node = xDoc.SelectSingleNode("//day_" + i);
+                if (!node.SelectSingleNode("date").InnerText.Equals("null"))
+                {
+                    csv.AppendLine(node.SelectSingleNode("date").InnerText + "," + node.SelectSingleNode("time").InnerText);
+                }
+            }
+            File.WriteAllText(CsvName, csv.ToString());
+        }
+
+        /// <summary>
+        /// Closes the day at midnight: the log moves on by one day.
+        /// </summary>
+        public static void updateLogXML_ForTest(String XmlName)
+        {
+            updateNoRunDaysLogXML(XmlName);
+        }
+
+        /// <summary>
+        /// Moves day_1 to day_89 on to day_2 to day_90, drops the old day_90 and starts day_1 as
+        /// the day after the old day_1, with 0 hours. A day_1 dated "null" gives a new day_1 dated
+        /// "null". Load and save errors reach the caller.
+        /// </summary>
+        public static void updateNoRunDaysLogXML(String XmlName)
+        {
+            XmlDocument xDoc = new XmlDocument();
+            xDoc.Load(XmlName);
+            String[] eleNames = { "date", "time", "upload" };
+            for (int i = 90; i >= 2; i--)
+            {
+                XmlNode node = xDoc.SelectSingleNode("//day_" + i);
+                XmlNode before = xDoc.SelectSingleNode("//day_" + (i - 1));
+                foreach (String eleName in eleNames)
+                {
+                    node.SelectSingleNode(eleName).InnerText = before.SelectSingleNode(eleName).InnerText;
+                }
+            }
+            XmlNode day1 = xDoc.SelectSingleNode("//day_1");
+            String date = day1.SelectSingleNode("date").InnerText;
+            if (!date.Equals("null"))
+            {
+                // Written as year/month/day with no zero padding, as Window1 writes CurrentDate.
+                DateTime next = Convert.ToDateTime(date).AddDays(1);
+                date = next.Year + "/" + next.Month + "/" + next.Day;
+            }
+            day1.SelectSingleNode("date").InnerText = date;
+            day1.SelectSingleNode("time").InnerText = "0";
+            day1.SelectSingleNode("upload").InnerText = "false";
             xDoc.Save(XmlName);
         }
     }
