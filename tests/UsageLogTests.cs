@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Text;
 using Xunit;
@@ -32,8 +33,18 @@ namespace test
         {
             string log = WriteLog("T100", "2026/12/11", "2026/12/11", "3.5");
 
-            // checkToday on 2026/12/13: two days since the last run.
-            XMLControler.updateNoRunDaysLogXML(log);
+            // checkToday on 2026/12/13: two days since the last run, the first one rotated under a
+            // culture whose calendar is not the Gregorian one.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                XMLControler.updateNoRunDaysLogXML(log);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             XMLControler.updateNoRunDaysLogXML(log);
             Assert.Equal("2026/12/13", XMLControler.readXML(log, "//day_1", "date"));
             Assert.Equal("0", XMLControler.readXML(log, "//day_1", "time"));

@@ -185,8 +185,9 @@ namespace test
             String date = day1.SelectSingleNode("date").InnerText;
             if (!date.Equals("null"))
             {
-                // Written as year/month/day with no zero padding, as Window1 writes CurrentDate.
-                DateTime next = Convert.ToDateTime(date).AddDays(1);
+                // Read and written as Gregorian year/month/day with no zero padding, as Window1
+                // writes CurrentDate, whatever the calendar of the current culture.
+                DateTime next = Convert.ToDateTime(date, System.Globalization.CultureInfo.InvariantCulture).AddDays(1);
                 date = next.Year + "/" + next.Month + "/" + next.Day;
             }
             day1.SelectSingleNode("date").InnerText = date;

@@ -237,9 +237,38 @@ namespace WaveSim
             if (rk == null) return 0;
             try
             {
-                // The unboxing cast only succeeds for DWORD data. Any other type is caught and 0
-                // is returned.
-                size = (int)rk.GetValue(".Translated", defaultsize);
+                // .Translated holds REG_RESOURCE_LIST data: a count of full descriptors, each with
+                // the interface type, bus number, version, revision and a count of partial
+                // descriptors of 20 bytes on 64-bit Windows and 16 on 32-bit. The memory ranges,
+                // type 3 and type 7 (large, whose flags shift the length), are added up in MB. A
+                // missing value gives defaultsize.
+                object value = rk.GetValue(".Translated", defaultsize);
+                byte[] list = value as byte[];
+                if (list == null)
+                {
+                    size = (int)value;
+                }
+                else
+                {
+                    long bytes = 0;
+                    int stride = Environment.Is64BitOperatingSystem ? 20 : 16;
+                    int offset = 4;
+                    for (int full = BitConverter.ToInt32(list, 0); full > 0; full--)
+                    {
+                        int count = BitConverter.ToInt32(list, offset + 12);
+                        offset += 16;
+                        for (int i = 0; i < count; i++, offset += stride)
+                        {
+                            long length = BitConverter.ToUInt32(list, offset + 12);
+                            int flags = BitConverter.ToUInt16(list, offset + 2);
+                            if (list[offset] == 7)
+                                length <<= (flags & 0x800) != 0 ? 32 : (flags & 0x400) != 0 ? 16 : (flags & 0x200) != 0 ? 8 : 0;
+                            if (list[offset] == 3 || list[offset] == 7)
+                                bytes += length;
+                        }
+                    }
+                    size = (int)(bytes / (1024 * 1024));
+                }
             }
             catch
             {
