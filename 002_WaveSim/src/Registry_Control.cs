@@ -66,7 +66,7 @@ namespace WaveSim
             {
                 // The int default is turned into text, so an absent value returns "54088". An
                 // absent key returns an empty string instead.
-                allvalue = (string)rRegKey.GetValue("ScreenSaveTimeOut", defaultsize).ToString();
+                allvalue = rRegKey.GetValue("ScreenSaveTimeOut", defaultsize).ToString();
             }
             catch
             {
@@ -214,7 +214,7 @@ namespace WaveSim
             if (rk == null) return "null";
             try
             {
-                size = (string)rk.GetValue("SystemProductName", defaultsize).ToString();
+                size = rk.GetValue("SystemProductName", defaultsize).ToString();
             }
             catch
             {
@@ -292,7 +292,7 @@ namespace WaveSim
             if (rk == null) return "null";
             try
             {
-                size = (string)rk.GetValue("ProcessorNameString", defaultsize).ToString();
+                size = rk.GetValue("ProcessorNameString", defaultsize).ToString();
  
             }
             catch
@@ -361,7 +361,7 @@ namespace WaveSim
             {
                 // An absent key gives the text "null" and an absent value gives "54088". Both are
                 // strings, so callers must compare text.
-                allvalue = (string)rk.GetValue("SCRNSAVE.EXE", defaultsize).ToString();
+                allvalue = rk.GetValue("SCRNSAVE.EXE", defaultsize).ToString();
             }
             catch
             {
@@ -389,7 +389,7 @@ namespace WaveSim
             {
                 // Only the unnumbered value is read here. The numbered entries are read by the
                 // overload that takes a number.
-                allvalue = (string)rk.GetValue("ScreenSaverVideoPath", defaultsize).ToString();
+                allvalue = rk.GetValue("ScreenSaverVideoPath", defaultsize).ToString();
             }
             catch
             {
@@ -412,7 +412,7 @@ namespace WaveSim
             if (rk == null) return "null";
             try
             {
-                size = (string)rk.GetValue("ScreenSaverVideoNumber", defaultsize).ToString();
+                size = rk.GetValue("ScreenSaverVideoNumber", defaultsize).ToString();
             }
             catch
             {
@@ -432,7 +432,7 @@ namespace WaveSim
             if (rk == null) return "null";
             try
             {
-                size = (string)rk.GetValue("ScreenSaverVideoPath" + number, defaultsize).ToString();
+                size = rk.GetValue("ScreenSaverVideoPath" + number, defaultsize).ToString();
             }
             catch
             {
