@@ -23,7 +23,6 @@ namespace WaveSim
         /// <returns>WaveSim設置螢幕保護程式的註冊設置完成狀態。</returns>
         public static bool set_SSName_registry(string value)
         {
-            bool isSetSSName = false;
             Microsoft.Win32.RegistryKey LocalKey = Registry.CurrentUser;
             string path = @"Control Panel\Desktop";
             RegistryKey RK = LocalKey.OpenSubKey(path, true);
@@ -33,13 +32,11 @@ namespace WaveSim
             // SCRNSAVE.EXE holds the path of the screensaver file that Windows starts.
             RK.SetValue("SCRNSAVE.EXE", value, RegistryValueKind.String);
             RK.Close();
-            isSetSSName = true;
-            return isSetSSName;
+            return true;
         }
 
         public static bool set_reg_ScreenSaverTimeOut(int value)
         {
-            bool isSetSSName = false;
             Microsoft.Win32.RegistryKey LocalKey = Registry.CurrentUser;
             string path = @"Control Panel\Desktop";
             RegistryKey RK = LocalKey.OpenSubKey(path, true);
@@ -48,8 +45,7 @@ namespace WaveSim
             // decimal text.
             RK.SetValue("ScreenSaveTimeOut",value, RegistryValueKind.String);
             RK.Close();
-            isSetSSName = true;
-            return isSetSSName;
+            return true;
         }
         /// <summary>
         /// 螢幕保護程式等待秒數登錄檔值。
@@ -77,7 +73,6 @@ namespace WaveSim
 
         public static bool set_reg_ScreenSaverActive(int value)
         {
-            bool isSetSSName = false;
             Microsoft.Win32.RegistryKey LocalKey = Registry.CurrentUser;
             string path = @"Control Panel\Desktop";
             RegistryKey RK = LocalKey.OpenSubKey(path, true);
@@ -85,8 +80,7 @@ namespace WaveSim
             // ScreenSaveActive is stored as the text "1" for on or "0" for off.
             RK.SetValue("ScreenSaveActive", value, RegistryValueKind.String);
             RK.Close();
-            isSetSSName = true;
-            return isSetSSName;
+            return true;
         }
 
 
@@ -97,15 +91,13 @@ namespace WaveSim
         /// <returns></returns>
         public static bool set_enableUpload(int value)
         {
-            bool isSUpload = false;
             Microsoft.Win32.RegistryKey LocalKey = Registry.CurrentUser;
             string path = @"SOFTWARE\BRIVERIA\ScreenSaver";
             RegistryKey RK = LocalKey.OpenSubKey(path, true);
             if (RK == null) RK = LocalKey.CreateSubKey(path);
             RK.SetValue("enableUpload", value, RegistryValueKind.DWord);
             RK.Close();
-            isSUpload = true;
-            return isSUpload;
+            return true;
         }
 
         /// <summary>
@@ -141,15 +133,13 @@ namespace WaveSim
         /// <returns>OCEAN設置螢幕保護程式的註冊值。</returns>
         public static bool set_ScreenSaver_state(int value)
         {
-            bool isSetSSName = false;
             Microsoft.Win32.RegistryKey LocalKey = Registry.CurrentUser;
             string path = @"SOFTWARE\BRIVERIA\ScreenSaver";
             RegistryKey RK = LocalKey.OpenSubKey(path, true);
             if (RK == null) RK = LocalKey.CreateSubKey(path);
             RK.SetValue("ScreenSaver", value, RegistryValueKind.DWord);
             RK.Close();
-            isSetSSName = true;
-            return isSetSSName;
+            return true;
         }
 
         /// <summary>
@@ -159,17 +149,15 @@ namespace WaveSim
         /// <returns>設置完成狀態。</returns>
         public static bool set_ControlPanel(int value)
         {
-            bool isSetSSName = false;
             Microsoft.Win32.RegistryKey LocalKey = Registry.CurrentUser;
             string path = @"Software\Microsoft\Windows\CurrentVersion\Policies\Explorer";
             RegistryKey RK = LocalKey.OpenSubKey(path, true);
             if (RK == null) RK = LocalKey.CreateSubKey(path);
             // With NoControlPanel set to 1 under this policy key, Control Panel is hidden for the
             // current user. A value of 0 allows it again.
-            RK.SetValue("NoControlPanel", value, RegistryValueKind.DWord); ;
+            RK.SetValue("NoControlPanel", value, RegistryValueKind.DWord);
             RK.Close();
-            isSetSSName = true;
-            return isSetSSName;
+            return true;
         }
 
         /// <summary>
@@ -308,20 +296,17 @@ namespace WaveSim
         /// <returns>設置完成狀態。</returns>
         public static bool set_scrVideoPath_registry(string value)
         {
-            bool isSetSSPath = false;
             Microsoft.Win32.RegistryKey LocalKey = Registry.CurrentUser;
             string path = @"SOFTWARE\BRIVERIA\ScreenSaver";
             RegistryKey RK = LocalKey.OpenSubKey(path, true);
             if (RK == null) RK = LocalKey.CreateSubKey(path);
             RK.SetValue("ScreenSaverVideoPath", value, RegistryValueKind.String);
             RK.Close();
-            isSetSSPath = true;
-            return isSetSSPath;
+            return true;
         }
 
         public static bool set_scrVideoPath_registry(string number ,string value)
         {
-            bool isSetSSPath = false;
             Microsoft.Win32.RegistryKey LocalKey = Registry.CurrentUser;
             string path = @"SOFTWARE\BRIVERIA\ScreenSaver";
             RegistryKey RK = LocalKey.OpenSubKey(path, true);
@@ -330,13 +315,11 @@ namespace WaveSim
             // delete loop only removes suffixes 1 to the stored count.
             RK.SetValue("ScreenSaverVideoPath"+number, value, RegistryValueKind.String);
             RK.Close();
-            isSetSSPath = true;
-            return isSetSSPath;
+            return true;
         }
 
         public static bool set_scrVideoNumber_registry(string value)
         {
-            bool isSetSSPath = false;
             Microsoft.Win32.RegistryKey LocalKey = Registry.CurrentUser;
             string path = @"SOFTWARE\BRIVERIA\ScreenSaver";
             RegistryKey RK = LocalKey.OpenSubKey(path, true);
@@ -345,8 +328,7 @@ namespace WaveSim
             // decimal digits.
             RK.SetValue("ScreenSaverVideoNumber", value, RegistryValueKind.String);
             RK.Close();
-            isSetSSPath = true;
-            return isSetSSPath;
+            return true;
         }
 
         public static string get_SSName_registry()
