@@ -26,19 +26,19 @@ namespace test
                 sleeptime = XMLControler.readXML(LogPath + "\\AgingTool_Sleep.xml", "//sleep_sec", "value");
 
 
-                xxx.Text = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\AgingTool_1.5.10_BayTrail\CSTest.exe";
+                StatusText.Text = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\AgingTool_1.5.10_BayTrail\CSTest.exe";
                 // Launches the runner right away instead of waiting for a click.
-                B_Click(null, null);
+                StartButton_Click(null, null);
             }
             catch (Exception Err)
             {
-                xxx.Text += Err.ToString();
+                StatusText.Text += Err.ToString();
             }
         }
 
 
 
-        private void B_Click(object sender, RoutedEventArgs e)
+        private void StartButton_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -61,7 +61,7 @@ namespace test
             }
             catch (Exception Err)
             {
-                xxx.Text += Err.ToString();
+                StatusText.Text += Err.ToString();
             }
         }
     }
