@@ -53,7 +53,7 @@ namespace WaveSim
         /// <returns>螢幕保護程式等待秒數登錄檔值。</returns>
         public static string get_reg_ScreenSaverTimeOut()
         {
-            int defaultsize = 54088;
+            int defaultInt = 54088;
             string allvalue = "";
             string RKey = @"Control Panel\Desktop";
             RegistryKey rRegKey = Registry.CurrentUser.OpenSubKey(RKey);
@@ -62,7 +62,7 @@ namespace WaveSim
             {
                 // The int default is turned into text, so an absent value returns "54088". An
                 // absent key returns an empty string instead.
-                allvalue = rRegKey.GetValue("ScreenSaveTimeOut", defaultsize).ToString();
+                allvalue = rRegKey.GetValue("ScreenSaveTimeOut", defaultInt).ToString();
             }
             catch
             {
@@ -106,8 +106,8 @@ namespace WaveSim
         /// <returns></returns>
         public static int get_enableUpload()
         {
-            int defaultsize = 0;
-            int size = int.MinValue;
+            int defaultInt = 0;
+            int result = int.MinValue;
             string RKey = @"SOFTWARE\BRIVERIA\ScreenSaver";
             RegistryKey rRegKey = Registry.CurrentUser;
             RegistryKey rk = rRegKey.OpenSubKey(RKey);
@@ -116,13 +116,13 @@ namespace WaveSim
             {
                 // A value that is not a DWORD makes the unboxing cast throw. In that case
                 // int.MinValue is returned. An absent key or an absent value both give 0.
-                size =(int)rk.GetValue("enableUpload", defaultsize);
+                result =(int)rk.GetValue("enableUpload", defaultInt);
             }
             catch
             {
             }
             rk.Close();
-            return size;
+            return result;
         }
 
 
@@ -166,8 +166,8 @@ namespace WaveSim
         /// <returns>螢幕保護程式註冊值，若無登錄檔，則回傳-1。</returns>
         public static int get_ScreenSaver_state()
         {
-            int defaultsize = 54088;
-            int size = int.MinValue;
+            int defaultInt = 54088;
+            int result = int.MinValue;
             string RKey = @"SOFTWARE\BRIVERIA\ScreenSaver";
             RegistryKey rRegKey = Registry.CurrentUser;
             RegistryKey rk = rRegKey.OpenSubKey(RKey);
@@ -176,13 +176,13 @@ namespace WaveSim
             if (rk == null) return -1;
             try
             {
-                size = (int)rk.GetValue("ScreenSaver", defaultsize);
+                result = (int)rk.GetValue("ScreenSaver", defaultInt);
             }
             catch
             {
             }
             rk.Close(); 
-            return size;
+            return result;
         }
 
         /// <summary>
@@ -191,8 +191,8 @@ namespace WaveSim
         /// <returns>產品名稱</returns>
         public static string get_Product_state()
         {
-            int defaultsize = 54088;
-            string size = "null";
+            int defaultInt = 54088;
+            string result = "null";
             string RKey = @"SYSTEM\HardwareConfig\Current";
             RegistryKey rRegKey = Registry.LocalMachine;
             // The key is opened read-only, so no write access to HKEY_LOCAL_MACHINE is needed.
@@ -202,13 +202,13 @@ namespace WaveSim
             if (rk == null) return "null";
             try
             {
-                size = rk.GetValue("SystemProductName", defaultsize).ToString();
+                result = rk.GetValue("SystemProductName", defaultInt).ToString();
             }
             catch
             {
             }
             rk.Close();
-            return size;
+            return result;
         }
 
         /// <summary>
@@ -272,22 +272,22 @@ namespace WaveSim
         /// <returns>CPU類型</returns>
         public static string get_cpu_id()
         {
-            int defaultsize = 54088;
-            string size = "null";
+            int defaultInt = 54088;
+            string result = "null";
             string RKey = @"HARDWARE\DESCRIPTION\System\CentralProcessor\0";
             RegistryKey rRegKey = Registry.LocalMachine;
             RegistryKey rk = rRegKey.OpenSubKey(RKey);
             if (rk == null) return "null";
             try
             {
-                size = rk.GetValue("ProcessorNameString", defaultsize).ToString();
+                result = rk.GetValue("ProcessorNameString", defaultInt).ToString();
  
             }
             catch
             {
             }
             rk.Close();
-            return size;
+            return result;
         }
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace WaveSim
 
         public static string get_SSName_registry()
         {
-             int defaultsize = 54088;
+             int defaultInt = 54088;
             string allvalue = "null";
             string RKey = @"Control Panel\Desktop";
             RegistryKey rRegKey = Registry.CurrentUser;
@@ -343,7 +343,7 @@ namespace WaveSim
             {
                 // An absent key gives the text "null" and an absent value gives "54088". Both are
                 // strings, so callers must compare text.
-                allvalue = rk.GetValue("SCRNSAVE.EXE", defaultsize).ToString();
+                allvalue = rk.GetValue("SCRNSAVE.EXE", defaultInt).ToString();
             }
             catch
             {
@@ -361,7 +361,7 @@ namespace WaveSim
         /// 
         public static string get_scrVideoPath_registry()
         {
-            int defaultsize = 54088;
+            int defaultInt = 54088;
             string allvalue = "null";
             string RKey = @"SOFTWARE\BRIVERIA\ScreenSaver";
             RegistryKey rRegKey = Registry.CurrentUser;
@@ -371,7 +371,7 @@ namespace WaveSim
             {
                 // Only the unnumbered value is read here. The numbered entries are read by the
                 // overload that takes a number.
-                allvalue = rk.GetValue("ScreenSaverVideoPath", defaultsize).ToString();
+                allvalue = rk.GetValue("ScreenSaverVideoPath", defaultInt).ToString();
             }
             catch
             {
@@ -386,41 +386,41 @@ namespace WaveSim
         /// 
         public static string get_scrVideoNumber_registry()
         {
-            int defaultsize = 54088;
-            string size = "null";
+            int defaultInt = 54088;
+            string result = "null";
             string RKey = @"SOFTWARE\BRIVERIA\ScreenSaver";
             RegistryKey rRegKey = Registry.CurrentUser;
             RegistryKey rk = rRegKey.OpenSubKey(RKey);
             if (rk == null) return "null";
             try
             {
-                size = rk.GetValue("ScreenSaverVideoNumber", defaultsize).ToString();
+                result = rk.GetValue("ScreenSaverVideoNumber", defaultInt).ToString();
             }
             catch
             {
             }
             rk.Close();
-            return size;
+            return result;
         }
 
 
         public static string get_scrVideoPath_registry(string number)
         {
-            int defaultsize = 54088;
-            string size = "null";
+            int defaultInt = 54088;
+            string result = "null";
             string RKey = @"SOFTWARE\BRIVERIA\ScreenSaver";
             RegistryKey rRegKey = Registry.CurrentUser;
             RegistryKey rk = rRegKey.OpenSubKey(RKey);
             if (rk == null) return "null";
             try
             {
-                size = rk.GetValue("ScreenSaverVideoPath" + number, defaultsize).ToString();
+                result = rk.GetValue("ScreenSaverVideoPath" + number, defaultInt).ToString();
             }
             catch
             {
             }
             rk.Close();
-            return size;
+            return result;
         }
 
         public static void delete_scrVideoPath_registry()
